@@ -1,10 +1,27 @@
 <%@ Page Language="C#" %>
+<script runat="server">
+	protected void Save_Click(object sender, EventArgs e)
+	{
+		Saved.Text = "Chosen: " + Fruit.SelectedValuesAsString + "; money: " + Amount.Money + "; phone: " + Phone.Phone;
+	}
+</script>
 <html>
 <head><title>LanraZo.Web example</title></head>
 <body>
 <form runat="server">
 <h1>LanraZo.Web example</h1>
 <lz:MessageBox ID="Welcome" runat="server" Text="Welcome to the LanraZo.Web example." />
+<lz:AutoSizingDiv ID="Sized" runat="server" AutoResizeWidth="true" WidthPadding="20" BackColor="#EEEEFF">AutoSizingDiv: as wide as the window, less 20 pixels.</lz:AutoSizingDiv>
+<p>CheckBoxListFilter:</p>
+<lz:CheckBoxListFilter ID="Fruit" runat="server" RepeatDirection="Horizontal">
+	<asp:ListItem>Apple</asp:ListItem><asp:ListItem>Banana</asp:ListItem><asp:ListItem>Cherry</asp:ListItem>
+</lz:CheckBoxListFilter>
+<p>MoneyTextBox: <lz:MoneyTextBox ID="Amount" runat="server" ShowSymbol="true" />
+PhoneTextBox: <lz:PhoneTextBox ID="Phone" runat="server" /></p>
+<p><lz:ConfirmButton ID="Save" runat="server" Text="Save" ConfirmText="Save these values?" OnClick="Save_Click" />
+<asp:Label ID="Saved" runat="server" /></p>
+<p><lz:EmailHyperlink ID="Mail" runat="server" Text="Mail us" EmailAddressLocalPart="info" EmailAddressDomainPart="example.com" />
+<lz:PopupHyperLink ID="Popup" runat="server" NavigateUrl="~/Popup.aspx" PopupWidth="400" PopupHeight="200" PopupResizable="true" Text="Open a popup" /></p>
 </form>
 </body>
 </html>

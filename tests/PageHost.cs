@@ -7,6 +7,9 @@ using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 
+// The pages share one hosted application, so the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace LanraZo.Web.Tests
 {
 	/// <summary>
