@@ -1,5 +1,18 @@
 <%@ Page Language="C#" %>
 <script runat="server">
+	protected void Page_Load(object sender, EventArgs e)
+	{
+		if(IsPostBack)
+			return;
+		Pick.DataSource = new string[] { "Red", "Green", "Blue", "Yellow" };
+		Pick.DataBind();
+	}
+
+	protected void Choose_Click(object sender, EventArgs e)
+	{
+		Chosen.Text = "Chosen colours: " + Pick.SelectedAsText;
+	}
+
 	protected void Save_Click(object sender, EventArgs e)
 	{
 		Saved.Text = "Chosen: " + Fruit.SelectedValuesAsString + "; money: " + Amount.Money + "; phone: " + Phone.Phone;
@@ -22,6 +35,10 @@ PhoneTextBox: <lz:PhoneTextBox ID="Phone" runat="server" /></p>
 <asp:Label ID="Saved" runat="server" /></p>
 <p><lz:EmailHyperlink ID="Mail" runat="server" Text="Mail us" EmailAddressLocalPart="info" EmailAddressDomainPart="example.com" />
 <lz:PopupHyperLink ID="Popup" runat="server" NavigateUrl="~/Popup.aspx" PopupWidth="400" PopupHeight="200" PopupResizable="true" Text="Open a popup" /></p>
+<h2>PickList</h2>
+<lz:PickList ID="Pick" runat="server" Rows="5" />
+<p><asp:Button ID="Choose" runat="server" Text="Post the choice" OnClick="Choose_Click" />
+<asp:Label ID="Chosen" runat="server" /></p>
 </form>
 </body>
 </html>

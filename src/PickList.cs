@@ -302,6 +302,7 @@ namespace LanraZo.Web {
 		   _DataMember = "";
 		   _DataValueField = "";
 		   _DataTextField = "";
+		   _DataTextFormatString = "";
 		}
 
 		#region WebControl
@@ -677,9 +678,7 @@ namespace LanraZo.Web {
 			_ResultField.Value = b.ToString();
 		}
 		private void LoadDataView(DataView view) {
-			// Rows are read from the underlying table, not from the view, so any sort or filter on
-			// the DataView is not applied.
-			foreach ( DataRow row in view.Table.Rows ) {
+			foreach ( DataRowView row in view ) {
 				String sText = null;
 				String sValue = null;
 
@@ -688,8 +687,6 @@ namespace LanraZo.Web {
 				else
 					sText = row[0].ToString();
 
-				// A null format string passes this test, and string.Format would then throw, so
-				// DataBind relies on the property having been set to a non-null value.
 				if ( _DataTextFormatString != string.Empty )
 					sText = string.Format(_DataTextFormatString, sText);
 
