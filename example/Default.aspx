@@ -1,4 +1,5 @@
 <%@ Page Language="C#" %>
+<%@ Import Namespace="System.Data" %>
 <script runat="server">
 	protected void Page_Load(object sender, EventArgs e)
 	{
@@ -6,6 +7,17 @@
 			return;
 		Pick.DataSource = new string[] { "Red", "Green", "Blue", "Yellow" };
 		Pick.DataBind();
+
+		DataTable people = new DataTable();
+		people.Columns.Add("Name");
+		people.Columns.Add("Home Town");
+		people.Columns.Add("Age", typeof(int));
+		people.Rows.Add("Dora", "Oslo", 41);
+		people.Rows.Add("Ann", "Lima", 35);
+		people.Rows.Add("Cy", "Bern", 28);
+		people.Rows.Add("Bob", "Kyiv", 52);
+		people.Rows.Add("Eve", "Accra", 19);
+		Grid.DataBindWithSort(people, "Name", true);
 	}
 
 	protected void Choose_Click(object sender, EventArgs e)
@@ -39,6 +51,14 @@ PhoneTextBox: <lz:PhoneTextBox ID="Phone" runat="server" /></p>
 <lz:PickList ID="Pick" runat="server" Rows="5" />
 <p><asp:Button ID="Choose" runat="server" Text="Post the choice" OnClick="Choose_Click" />
 <asp:Label ID="Chosen" runat="server" /></p>
+<h2>SortableGridView</h2>
+<lz:SortableGridView ID="Grid" runat="server" SelfSortable="true" SelfPageable="true" AllowSorting="true" AllowPaging="true" PageSize="3" AutoGenerateColumns="false">
+	<Columns>
+		<asp:BoundField DataField="Name" HeaderText="Name" SortExpression="Name" />
+		<asp:BoundField DataField="Home Town" HeaderText="Home town" SortExpression="[Home Town]" />
+		<asp:BoundField DataField="Age" HeaderText="Age" SortExpression="Age" />
+	</Columns>
+</lz:SortableGridView>
 </form>
 </body>
 </html>

@@ -145,7 +145,7 @@ namespace LanraZo.Web
 					if(!this.CurrentSortAsc)
 					{
 						// append to one expression
-						if(lastBracket > 1) lastBracket += 2; // +2 for '],'
+						if(lastBracket > 1) lastBracket += 1; // +1 to search from the character after ']'
 						else lastBracket = 0;
 
 						int pos = sortExpression.IndexOf(',', lastBracket);

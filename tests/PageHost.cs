@@ -101,6 +101,7 @@ namespace LanraZo.Web.Tests
 		public Dictionary<string, string> Cookies = new Dictionary<string, string>();
 		public List<string> Headers = new List<string>();
 		public string Page;
+		public string Query;
 		public string Html;
 		public string SetCookies;
 		public int Status;
@@ -136,7 +137,7 @@ namespace LanraZo.Web.Tests
 			StringBuilder body = new StringBuilder();
 			foreach(KeyValuePair<string, string> field in form)
 				body.Append(body.Length > 0 ? "&" : "").Append(HttpUtility.UrlEncode(field.Key)).Append('=').Append(HttpUtility.UrlEncode(field.Value));
-			return Send("POST", Page, "", body.ToString());
+			return Send("POST", Page, Query, body.ToString());
 		}
 
 		private string Send(string verb, string page, string query, string body)
@@ -152,6 +153,7 @@ namespace LanraZo.Web.Tests
 			}
 			string[] result = Site.Process(verb, page, query, body, headers.ToArray());
 			Page = page;
+			Query = query;
 			Status = int.Parse(result[0]);
 			SetCookies = result[1];
 			foreach(string line in SetCookies.Split('\n'))
