@@ -1,5 +1,6 @@
 <%@ Page Language="C#" %>
 <%@ Import Namespace="System.Data" %>
+<%@ Import Namespace="LanraZo.Web" %>
 <script runat="server">
 	protected void Page_Load(object sender, EventArgs e)
 	{
@@ -18,6 +19,12 @@
 		people.Rows.Add("Bob", "Kyiv", 52);
 		people.Rows.Add("Eve", "Accra", 19);
 		Grid.DataBindWithSort(people, "Name", true);
+	}
+
+	protected void Page_PreRender(object sender, EventArgs e)
+	{
+		Sessions.DataSource = SessionUserInfoList.GetDisplayList();
+		Sessions.DataBind();
 	}
 
 	protected void Choose_Click(object sender, EventArgs e)
@@ -59,6 +66,17 @@ PhoneTextBox: <lz:PhoneTextBox ID="Phone" runat="server" /></p>
 		<asp:BoundField DataField="Age" HeaderText="Age" SortExpression="Age" />
 	</Columns>
 </lz:SortableGridView>
+<h2>Sessions</h2>
+<asp:GridView ID="Sessions" runat="server" AutoGenerateColumns="false" EnableViewState="false">
+	<Columns>
+		<asp:BoundField DataField="UserAgent" HeaderText="User agent" />
+		<asp:BoundField DataField="UserLanguages" HeaderText="Languages" />
+		<asp:BoundField DataField="HostAddress" HeaderText="Host address" />
+		<asp:BoundField DataField="RequestsAsHyperLinkedHtml" HeaderText="Requests" HtmlEncode="false" />
+		<asp:BoundField DataField="TotalBytes" HeaderText="Total bytes" />
+		<asp:BoundField DataField="SecondsFromLastRequest" HeaderText="Seconds since the last request" />
+	</Columns>
+</asp:GridView>
 </form>
 </body>
 </html>

@@ -211,8 +211,8 @@ namespace LanraZo.Web
                 info.UserAgent = Request.UserAgent;
                 info.HostAddress = Request.UserHostAddress;
                 info.HostName = Request.UserHostName;
-                if (info.UserLanguages != null)
-                    info.UserLanguages = info.UserLanguages.ToString();
+                if (Request.UserLanguages != null)
+                    info.UserLanguages = string.Join(",", Request.UserLanguages);
             }
             catch (Exception ex)
             {
