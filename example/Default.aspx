@@ -38,7 +38,18 @@
 	}
 </script>
 <html>
-<head><title>LanraZo.Web example</title></head>
+<head>
+<title>LanraZo.Web example</title>
+<style type="text/css">
+	.box { width: 320px; border: 1px solid #669; margin: 8px 0; }
+	.groupTitle, .groupFooter { background: #669; color: #fff; }
+	.t, .f, .groupContent { padding: 4px 8px; }
+	.groupBoxHeader { font-weight: bold; }
+	.groupBoxTopLeft, .groupBoxTopRight { border-top: 1px solid #669; }
+	.themenuoff { background: #eef; }
+	.themenuon { background: #ccf; cursor: pointer; }
+</style>
+</head>
 <body>
 <form runat="server">
 <h1>LanraZo.Web example</h1>
@@ -54,6 +65,13 @@ PhoneTextBox: <lz:PhoneTextBox ID="Phone" runat="server" /></p>
 <asp:Label ID="Saved" runat="server" /></p>
 <p><lz:EmailHyperlink ID="Mail" runat="server" Text="Mail us" EmailAddressLocalPart="info" EmailAddressDomainPart="example.com" />
 <lz:PopupHyperLink ID="Popup" runat="server" NavigateUrl="~/Popup.aspx" PopupWidth="400" PopupHeight="200" PopupResizable="true" Text="Open a popup" /></p>
+<h2>Boxes and row links</h2>
+<lz:GroupBox ID="Box" runat="server" CssClass="box" Text="GroupBox title" FooterText="GroupBox footer">The content of a GroupBox.</lz:GroupBox>
+<lz:GroupBoxThin ID="Thin" runat="server" Text="GroupBoxThin">The content of a GroupBoxThin.</lz:GroupBoxThin>
+<table width="320">
+<lz:TrHyperLink ID="RowLink" runat="server" Text="TrHyperLink to the popup page" NavigateUrl="Popup.aspx" />
+<lz:TableRowHyperLink ID="TableRowLink" runat="server" Text="TableRowHyperLink to the popup page" NavigateUrl="Popup.aspx" />
+</table>
 <h2>PickList</h2>
 <lz:PickList ID="Pick" runat="server" Rows="5" />
 <p><asp:Button ID="Choose" runat="server" Text="Post the choice" OnClick="Choose_Click" />

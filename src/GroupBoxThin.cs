@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 
 namespace LanraZo.Web
 {
-	[Designer(typeof(System.Web.UI.Design.WebControls.PanelContainerDesigner))]
+	[Designer("System.Web.UI.Design.WebControls.PanelContainerDesigner, System.Design, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
 	public class GroupBoxThin : Panel
 	{
 		private string _HeaderCssClass;

@@ -52,14 +52,14 @@ namespace LanraZo.Web {
 		}
 
 		/// <summary>
-		/// Default row classes are themenuoff and themenuon; alignment defaults to Middle and
-		/// Center.
+		/// Default row classes are themenuoff and themenuon; alignment defaults to Center and
+		/// Middle.
 		/// </summary>
 		public TableRowHyperLink() {
 			_CssClassOff = "themenuoff";
 			_CssClassOn = "themenuon";
-			Align = "Middle";
-			VAlign = "Center";
+			Align = "Center";
+			VAlign = "Middle";
 		}
 		/// <summary>
 		/// The row markup is written by hand rather than through the base renderer, so child cells

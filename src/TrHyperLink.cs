@@ -7,7 +7,7 @@ using System.Web.UI.Design;
 
 namespace LanraZo.Web
 {
-    [Designer("BelriLia.TrHyperLinkDesigner, BelriLia")]
+    [Designer(typeof(TrHyperLinkDesigner))]
 	public class TrHyperLink : System.Web.UI.WebControls.HyperLink
 	{
 		private string _CssClassOff;
