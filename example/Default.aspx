@@ -4,8 +4,21 @@
 <script runat="server">
 	protected void Page_Load(object sender, EventArgs e)
 	{
+		MenuSection section = Menu.GetSection("links", "Links");
+		section.AddHyperlink("popup", "The popup page", "Popup.aspx", "_blank");
+		section.AddSeparator();
+		section.AddLiteral("note", "A literal");
+		section.AddLinkButton("post", "A link button", Clicked);
+		Tabs.AddTab("home", "Home tab", Clicked, !IsPostBack);
+		Tabs.AddTab("other", "Postback tab", Clicked);
+		Tabs.AddTab("link", "URL tab", "Popup.aspx");
+		Tabs.AddTabBarCommand("command", "A command", Clicked);
 		if(IsPostBack)
 			return;
+		ClientTreeNode fruit = new ClientTreeNode("Fruit", "fruit");
+		fruit.ChildNodes.Add(new ClientTreeNode("Apple", "apple"));
+		fruit.ChildNodes.Add(new ClientTreeNode("Pear", "pear"));
+		Tree.Nodes.Add(fruit);
 		Pick.DataSource = new string[] { "Red", "Green", "Blue", "Yellow" };
 		Pick.DataBind();
 
@@ -27,6 +40,16 @@
 		Sessions.DataBind();
 	}
 
+	protected void Clicked(object sender, EventArgs e)
+	{
+		Click.Text = "Clicked: " + ((Control)sender).ID;
+		if(Tabs.FindTab(((Control)sender).ID) != null)
+		{
+			Tabs.ActiveTabName = ((Control)sender).ID;
+			Tabs.UpdateTabChanges();
+		}
+	}
+
 	protected void Choose_Click(object sender, EventArgs e)
 	{
 		Chosen.Text = "Chosen colours: " + Pick.SelectedAsText;
@@ -46,12 +69,14 @@
 	.t, .f, .groupContent { padding: 4px 8px; }
 	.groupBoxHeader { font-weight: bold; }
 	.groupBoxTopLeft, .groupBoxTopRight { border-top: 1px solid #669; }
+	.active { background: #669; padding: 2px 8px; } .active a { color: #fff; }
+	.inactive { background: #ccd; padding: 2px 8px; }
 	.themenuoff { background: #eef; }
 	.themenuon { background: #ccf; cursor: pointer; }
 </style>
 </head>
 <body>
-<form runat="server">
+<form id="Main" runat="server">
 <h1>LanraZo.Web example</h1>
 <lz:MessageBox ID="Welcome" runat="server" Text="Welcome to the LanraZo.Web example." />
 <lz:AutoSizingDiv ID="Sized" runat="server" AutoResizeWidth="true" WidthPadding="20" BackColor="#EEEEFF">AutoSizingDiv: as wide as the window, less 20 pixels.</lz:AutoSizingDiv>
@@ -65,6 +90,14 @@ PhoneTextBox: <lz:PhoneTextBox ID="Phone" runat="server" /></p>
 <asp:Label ID="Saved" runat="server" /></p>
 <p><lz:EmailHyperlink ID="Mail" runat="server" Text="Mail us" EmailAddressLocalPart="info" EmailAddressDomainPart="example.com" />
 <lz:PopupHyperLink ID="Popup" runat="server" NavigateUrl="~/Popup.aspx" PopupWidth="400" PopupHeight="200" PopupResizable="true" Text="Open a popup" /></p>
+<h2>Navigation</h2>
+<lz:TabBar ID="Tabs" runat="server" ActiveTabCssClass="active" InactiveTabCssClass="inactive" UseTabSeparator="true" Width="100%" />
+<p><asp:Label ID="Click" runat="server" Text="Nothing clicked yet." /></p>
+<lz:DynamicMenu ID="Menu" runat="server" />
+<lz:ClientTreeView ID="Tree" runat="server" />
+<p>PopupTextBox: <lz:PopupTextBox ID="Colour" runat="server" PopupUrl="Popup.aspx" PopupWidth="300" PopupHeight="200" ButtonImageUrl="images/normal.svg" /></p>
+<p>RolloverImageButton: <lz:RolloverImageButton ID="Rollover" runat="server" ImageUrl="~/images/normal.svg" RolloverImageUrl="~/images/hover.svg" DisabledImageUrl="~/images/disabled.svg" />
+<lz:RolloverImageButton ID="Disabled" runat="server" ImageUrl="~/images/normal.svg" RolloverImageUrl="~/images/hover.svg" DisabledImageUrl="~/images/disabled.svg" Enabled="false" /></p>
 <h2>Boxes and row links</h2>
 <lz:GroupBox ID="Box" runat="server" CssClass="box" Text="GroupBox title" FooterText="GroupBox footer">The content of a GroupBox.</lz:GroupBox>
 <lz:GroupBoxThin ID="Thin" runat="server" Text="GroupBoxThin">The content of a GroupBoxThin.</lz:GroupBoxThin>

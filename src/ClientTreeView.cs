@@ -17,6 +17,13 @@ namespace LanraZo.Web
 
 	public class ClientTreeNode : TreeNode
 	{
+		/// <summary>
+		/// Used when a postback restores the tree's nodes from view state.
+		/// </summary>
+		public ClientTreeNode()
+		{
+		}
+
 		public ClientTreeNode(TreeView owner, bool isRoot)
 			: base(owner, isRoot)
 		{
