@@ -6,6 +6,11 @@
 		SessionUserInfoList.Application_Start();
 	}
 
+	protected void Application_AuthenticateRequest(object sender, EventArgs e)
+	{
+		WebUtil.RetrieveLoggedInUserRoles();
+	}
+
 	protected void Session_Start(object sender, EventArgs e)
 	{
 		SessionUserInfoList.Session_Start();
