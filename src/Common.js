@@ -12,22 +12,18 @@ function AutoResize(id, autoWidth, autoHeight, widthPadding, heightPadding) {
 		element.style.height = Math.max(0, window.innerHeight - position.top - heightPadding) + "px";
 }
 
-// Checks every check box whose id starts with prefix; false keeps the link from navigating.
-function CheckBoxListFilterCheckAll(prefix) {
+// Checks, or with checked false unchecks, every check box whose id starts with prefix; false keeps
+// the link from navigating.
+function CheckBoxListFilterCheckAll(prefix, checked) {
 	var inputs = document.getElementsByTagName("input");
 	for(var i = 0; i < inputs.length; i++)
 		if(inputs[i].type == "checkbox" && inputs[i].id.indexOf(prefix) == 0)
-			inputs[i].checked = true;
+			inputs[i].checked = checked !== false;
 	return false;
 }
 
-// Unchecks every check box whose id starts with prefix.
 function CheckBoxListFilterCheckNone(prefix) {
-	var inputs = document.getElementsByTagName("input");
-	for(var i = 0; i < inputs.length; i++)
-		if(inputs[i].type == "checkbox" && inputs[i].id.indexOf(prefix) == 0)
-			inputs[i].checked = false;
-	return false;
+	return CheckBoxListFilterCheckAll(prefix, false);
 }
 
 // A false answer cancels the postback.
