@@ -25,19 +25,18 @@ namespace LanraZo.Web.Tests
 			WorkerRequest request = new WorkerRequest(verb, page, query, body, headers, output);
 			HttpRuntime.ProcessRequest(request);
 			request.Done.WaitOne(30000);
-			return new string[] { request.Status.ToString(), string.Join("\n", request.SetCookies.ToArray()), output.ToString() };
+			return new string[] { string.Join("\n", request.SetCookies.ToArray()), output.ToString() };
 		}
 	}
 
 	/// <summary>
-	/// A request with a verb, a form body and request headers; keeps the status and the cookies set.
+	/// A request with a verb, a form body and request headers; keeps the cookies set.
 	/// </summary>
 	public class WorkerRequest : SimpleWorkerRequest
 	{
 		private string _Verb;
 		private byte[] _Body;
 		private string[] _Headers;
-		public int Status = 200;
 		public List<string> SetCookies = new List<string>();
 		public ManualResetEvent Done = new ManualResetEvent(false);
 
@@ -75,17 +74,9 @@ namespace LanraZo.Web.Tests
 			return null;
 		}
 
-		public override void SendStatus(int statusCode, string statusDescription) { Status = statusCode; }
-
 		public override void SendKnownResponseHeader(int index, string value)
 		{
 			if(index == HeaderSetCookie)
-				SetCookies.Add(value);
-		}
-
-		public override void SendUnknownResponseHeader(string name, string value)
-		{
-			if(string.Equals(name, "Set-Cookie", StringComparison.OrdinalIgnoreCase))
 				SetCookies.Add(value);
 		}
 
@@ -104,7 +95,6 @@ namespace LanraZo.Web.Tests
 		public string Query;
 		public string Html;
 		public string SetCookies;
-		public int Status;
 
 		public static Host Site
 		{
@@ -154,15 +144,14 @@ namespace LanraZo.Web.Tests
 			string[] result = Site.Process(verb, page, query, body, headers.ToArray());
 			Page = page;
 			Query = query;
-			Status = int.Parse(result[0]);
-			SetCookies = result[1];
+			SetCookies = result[0];
 			foreach(string line in SetCookies.Split('\n'))
 			{
 				int eq = line.IndexOf('=');
 				if(eq > 0)
 					Cookies[line.Substring(0, eq)] = line.Substring(eq + 1).Split(';')[0];
 			}
-			Html = result[2];
+			Html = result[1];
 			return Html;
 		}
 
