@@ -308,7 +308,7 @@ namespace LanraZo.Web {
 		#region WebControl
 		
 		protected override void CreateChildControls() {
-			_SourceList = new ListBox();
+			_SourceList = new DisplayListBox();
 			_SourceList.Rows = _DefaultRows;
 			_SourceList.SelectionMode = ListSelectionMode.Multiple;
 
@@ -318,7 +318,7 @@ namespace LanraZo.Web {
 			// result field on every request.
 			_SourceList.EnableViewState = false;
 
-			_DestinationList = new ListBox();
+			_DestinationList = new DisplayListBox();
 			_DestinationList.Rows = _DefaultRows;
 			_DestinationList.SelectionMode = ListSelectionMode.Multiple;
 
@@ -754,6 +754,14 @@ namespace LanraZo.Web {
 		#endregion
 		#region Inner types
 		
+		// The lists only display Items and the result field; the selection the browser posts
+		// for them is ignored.
+		private class DisplayListBox : ListBox {
+			protected override bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection) {
+				return false;
+			}
+		}
+
 		public enum ResultSort {
 			None,
 			Alpha,

@@ -31,6 +31,15 @@ namespace LanraZo.Web.Tests
 		}
 
 		[Fact]
+		public void HighlightedAndMovedOptionsInThePostAreIgnored()
+		{
+			Browser browser = new Browser();
+			browser.Get("PickList.aspx");
+			string html = browser.Post("Pick$Result", "Banana,apple", "Pick$Source", "Cherry", "Pick$Dest", "Banana");
+			Assert.Contains("<span id=\"Result\">apple,Banana|apple;Banana</span>", html);
+		}
+
+		[Fact]
 		public void TableBindsItsFieldsFormatAndViewFilter()
 		{
 			string html = new Browser().Get("PickList.aspx", "source=table&filter=Id>1");
