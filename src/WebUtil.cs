@@ -36,7 +36,7 @@ namespace LanraZo.Web
             if( text != null && text.Length > 0 ) 
             {
                 list.ClearSelection();
-                ListItem matchingItem = list.Items.FindByText(text);
+                ListItem matchingItem = list.Items.FindByValue(value);
                 if (matchingItem != null)
                     matchingItem.Selected = true;
                 else 
@@ -87,7 +87,7 @@ namespace LanraZo.Web
                     int columnIndex = table.Columns[column].Ordinal;
                     foreach( DataRow row in table.Rows ) 
                     {
-                        row[columnIndex] = HttpContext.Current.Server.HtmlEncode( row[columnIndex].ToString() );
+                        row[columnIndex] = HttpUtility.HtmlEncode( row[columnIndex].ToString() );
                     }
                 }
             } 
@@ -287,6 +287,8 @@ namespace LanraZo.Web
             HttpCookie authCookie = new HttpCookie(FormsAuthentication.FormsCookieName, encTicket);
             if (ticket.IsPersistent)
                 authCookie.Expires = ticket.Expiration;
+            authCookie.HttpOnly = true;
+            authCookie.Secure = FormsAuthentication.RequireSSL;
             httpContext.Response.Cookies.Add(authCookie);
             httpContext.Session.Timeout = Convert.ToInt32(timoutMinutes);
         }

@@ -46,6 +46,9 @@ namespace LanraZo.Web.Tests
 			WebUtil.SelectListItemByValue(list, null, "x");
 			Assert.Equal("a", list.SelectedValue);
 			Assert.Equal(2, list.Items.Count);
+			WebUtil.SelectListItemByValue(list, "Other text", "b");
+			Assert.Equal("b", list.SelectedValue);
+			Assert.Equal(2, list.Items.Count);
 			WebUtil.SelectListItemByValue(list, "Sea", "c");
 			Assert.Equal("c", list.SelectedValue);
 			WebUtil.SelectListItemByText(list, "Dee", null);
@@ -120,6 +123,7 @@ namespace LanraZo.Web.Tests
 			Browser browser = new Browser();
 			Assert.Equal("False||False|False", Job(browser, "whoami"));
 			Assert.Equal("session timeout 45", Job(browser, "login&q=0"));
+			Assert.Matches("\\.MONOAUTH=[^\n]*HttpOnly", browser.SetCookies);
 			Assert.Equal("True|ann|True|False|45", Job(browser, "whoami"));
 			Assert.Equal("session timeout 5", Job(browser, "login&q=5"));
 			Assert.Equal("True|ann|True|False|5", Job(browser, "whoami"));
