@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -72,11 +73,10 @@ namespace LanraZo.Web
 			// Centers the window on the screen.
 			script.Append(" left = ((screen.width - w) / 2);\r\n");
 			script.Append(" top = ((screen.height - h) /2);\r\n");
-			script.Append(" popupWin = window.open(url+'");
+			script.Append(" popupWin = window.open(url+(url.indexOf('?') < 0 ? '?' : '&')+'");
 			// The popup gets the form ID and field ID as "formnameSt=form.field" so it can write
-			// back into this text box; a URL that already has a query string would get a second
-			// '?'.
-			script.Append("?formnameSt=");
+			// back into this text box; a URL that already has a query string gets it after '&'.
+			script.Append("formnameSt=");
 			script.Append(ctrl.ID);
 			script.Append(".'+ field,'PopupWindow','width='+w+',height='+h+',left='+left+',top='+top);\r\n");
 			// A blocked popup leaves popupWin null, so focus() throws and the user is told
@@ -101,17 +101,17 @@ namespace LanraZo.Web
 			base.Render (writer);
 			// Returns false from the image input's click so it does not submit the form.
 			writer.Write("&nbsp;<INPUT onclick='return __doTextBoxPopup(\"");
-			writer.Write(_PopupUrl);
+			writer.Write(HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(_PopupUrl)));
 			writer.Write("\",\"");
-			// Server ID, not ClientID, is sent, so the popup targets the field by that name inside
-			// the form.
-			writer.Write(this.ID);
+			// ClientID, the id the field renders with, is sent, so the popup finds the field inside
+			// the form also when the box sits in a naming container.
+			writer.Write(this.ClientID);
 			writer.Write("\", ");
 			writer.Write(_PopupWidth);
 			writer.Write(", ");
 			writer.Write(_PopupHeight);
 			writer.Write(")' type=\"image\" src=\"");
-			writer.Write(_ButtonImageUrl);
+			writer.Write(HttpUtility.HtmlAttributeEncode(_ButtonImageUrl));
 			writer.Write("\" align=\"absMiddle\" value=\"...\">");
 		}
 	}

@@ -111,7 +111,8 @@ namespace LanraZo.Web.Tests
 			Assert.Contains("<input type=\"text\" name=\"Box1\" id=\"Box1\" />&nbsp;<INPUT onclick='return __doTextBoxPopup(\"pick.aspx\",\"Box1\", 300, 200)' type=\"image\" src=\"btn.png\"", Html);
 			Assert.Contains("<input type=\"text\" name=\"Box2\" id=\"Box2\" />&nbsp;<INPUT onclick='return __doTextBoxPopup(\"pick.aspx\",\"Box2\", 400, 400)'", Html);
 			Assert.Single(Regex.Matches(Html, "function __doTextBoxPopup"));
-			Assert.Contains("window.open(url+'?formnameSt=Main.'+ field,", Html);
+			Assert.Contains("window.open(url+(url.indexOf('?') < 0 ? '?' : '&')+'formnameSt=Main.'+ field,", Html);
+			Assert.Contains("name=\"Rows$ctl00$Box\" id=\"Rows_ctl00_Box_0\" />&nbsp;<INPUT onclick='return __doTextBoxPopup(\"pick.aspx?a=\\u00271\\u0027\",\"Rows_ctl00_Box_0\", 400, 400)' type=\"image\" src=\"b&quot;n.png\"", Html);
 		}
 
 		[Fact]

@@ -8,6 +8,8 @@
 			ClientTreeNode fruit = new ClientTreeNode("Fruit", "1");
 			fruit.ChildNodes.Add(new ClientTreeNode("Apple", "2"));
 			Tree.Nodes.Add(fruit);
+			Rows.DataSource = new int[1];
+			Rows.DataBind();
 		}
 		Menu.AutoScrolling = Request.QueryString["scroll"] != null;
 		Menu.AutoScrollingEaseIn = 0;
@@ -53,6 +55,7 @@
 <lz:TabBar ID="Tabs" runat="server" ActiveTabCssClass="active" InactiveTabCssClass="inactive" />
 <lz:PopupTextBox ID="Box1" runat="server" PopupUrl="pick.aspx" PopupWidth="300" PopupHeight="200" ButtonImageUrl="btn.png" />
 <lz:PopupTextBox ID="Box2" runat="server" PopupUrl="pick.aspx" />
+<asp:Repeater ID="Rows" runat="server"><ItemTemplate><lz:PopupTextBox ID="Box" runat="server" PopupUrl="pick.aspx?a='1'" ButtonImageUrl='b"n.png' /></ItemTemplate></asp:Repeater>
 <lz:RolloverImageButton ID="On" runat="server" ImageUrl="~/a.png" RolloverImageUrl="~/b.png" DisabledImageUrl="~/c.png" />
 <lz:RolloverImageButton ID="Off" runat="server" ImageUrl="~/a.png" RolloverImageUrl="~/b.png" DisabledImageUrl="~/c.png" Enabled="false" />
 <asp:Label ID="Result" runat="server" />
