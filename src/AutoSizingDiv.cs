@@ -88,17 +88,18 @@ namespace LanraZo.Web {
 				HeightPadding + 
 				"); }\r\n";
 
-			this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "Resize" + this.ID, s, true);
+			this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "Resize" + this.ClientID, s, true);
 
 			StringBuilder s2 = new StringBuilder();
 			s2.Append("<script type=\"text/javascript\">\r\n");
 			// Sizes the panel once at startup, then again on every window resize. Startup scripts
 			// are written after the form's content, so the element already exists when this runs.
 			s2.Append("Resize"); s2.Append(this.ClientID); s2.Append("();\r\n");
-			// Reposition when window is resized.
-			s2.Append("window.attachEvent('onresize',Resize"); s2.Append(this.ClientID); s2.Append(")"); s2.Append(";\r\n</script>");
+			// Reposition when window is resized; attachEvent serves browsers without addEventListener.
+			s2.Append("if(window.addEventListener) window.addEventListener('resize',Resize"); s2.Append(this.ClientID); s2.Append(");\r\n");
+			s2.Append("else window.attachEvent('onresize',Resize"); s2.Append(this.ClientID); s2.Append(")"); s2.Append(";\r\n</script>");
 
-			Page.ClientScript.RegisterStartupScript(this.GetType(), "Load" + this.ID, s2.ToString());
+			Page.ClientScript.RegisterStartupScript(this.GetType(), "Load" + this.ClientID, s2.ToString());
 
 			base.OnPreRender(e);
 		}

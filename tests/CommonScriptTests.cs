@@ -31,7 +31,10 @@ namespace LanraZo.Web.Tests
 		public void AutoSizingDivRegistersItsResizeFunctionAndStartupCall()
 		{
 			Assert.Contains("function ResizePanel() {\r\nAutoResize('Panel',false,true,10,20); }", Html);
-			Assert.Contains("ResizePanel();\r\nwindow.attachEvent('onresize',ResizePanel);", Html);
+			Assert.Contains("ResizePanel();\r\nif(window.addEventListener) window.addEventListener('resize',ResizePanel);\r\nelse window.attachEvent('onresize',ResizePanel);", Html);
+			Assert.Contains("ResizeRows_ctl00_Panel_0();", Html);
+			Assert.Contains("ResizeRows_ctl01_Panel_1();", Html);
+			Assert.Contains("function ResizeRows_ctl01_Panel_1() {", Html);
 		}
 
 		[Fact]

@@ -2,6 +2,8 @@
 <script runat="server">
 	protected void Page_Load(object sender, EventArgs e)
 	{
+		Rows.DataSource = new int[2];
+		Rows.DataBind();
 		if(!IsPostBack && Request.QueryString["select"] != null)
 			Fruit.SelectedValuesAsString = Request.QueryString["select"];
 	}
@@ -13,6 +15,7 @@
 </script>
 <html><body><form runat="server">
 <lz:AutoSizingDiv ID="Panel" runat="server" AutoResizeHeight="true" WidthPadding="10" HeightPadding="20">x</lz:AutoSizingDiv>
+<asp:Repeater ID="Rows" runat="server"><ItemTemplate><lz:AutoSizingDiv ID="Panel" runat="server" AutoResizeWidth="true">row</lz:AutoSizingDiv></ItemTemplate></asp:Repeater>
 <lz:CheckBoxListFilter ID="Fruit" runat="server">
 	<asp:ListItem Value="a">Apple</asp:ListItem><asp:ListItem Value="b">Banana</asp:ListItem><asp:ListItem Value="c">Cherry</asp:ListItem>
 </lz:CheckBoxListFilter>
