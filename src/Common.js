@@ -43,15 +43,15 @@ function MoneyTextBoxFormat(box, showCents, showSymbol, allowNegative) {
 		var c = box.value.charAt(i);
 		if((c >= "0" && c <= "9") || c == "." || (c == "-" && allowNegative))
 			text += c;
+		else if(c == "(" && allowNegative)
+			text += "-";
 	}
 	var value = text.length == 0 ? 0 : parseFloat(text);
 	if(isNaN(value))
 		return;
-	// "c" and "#,#0.00" give two decimals; "#,#" gives none, and nothing at all for zero.
+	// "c" and "#,#0.00" give two decimals; "#,0" gives none.
 	var parts = Math.abs(value).toFixed(showCents || showSymbol ? 2 : 0).split(".");
 	parts[0] = parts[0].replace(/\B(?=(\d{3})+(?!\d))/g, ",");
-	if(!showCents && !showSymbol && parts[0] == "0")
-		parts[0] = "";
 	var result = parts.join(".");
 	if(showSymbol)
 		result = value < 0 ? "($" + result + ")" : "$" + result;

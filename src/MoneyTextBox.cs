@@ -65,7 +65,7 @@ namespace LanraZo.Web
 			else if (showCents)
 				return value.ToString("#,#0.00");
 			else
-				return value.ToString("#,#");
+				return value.ToString("#,0");
 		}
 		public static string MoneyToString(decimal value, bool showCents) {return MoneyToString(value, showCents, false);}
 		public static string MoneyToString(decimal value) {return MoneyToString(value, false, false);}
@@ -88,8 +88,9 @@ namespace LanraZo.Web
 		{
 			get
 			{
-				// Keeps only digits and dots, plus '-' when AllowNegative is set. For example,
-				// "$1,234.50" reads as 1234.50. Text with no such characters reads as 0.
+				// Keeps only digits and dots, plus '-' when AllowNegative is set, which also reads
+				// '(' as '-', so "($5.00)" reads as -5. For example, "$1,234.50" reads as 1234.50.
+				// Text with no such characters, or that is no number such as "1.2.3", reads as 0.
 				System.Text.StringBuilder rs = new System.Text.StringBuilder();
 
 				string money = this.Text.ToUpper();
@@ -98,12 +99,15 @@ namespace LanraZo.Web
 				{
 					if (('0' <= c && c <= '9') || c == '.'  || (c == '-' && _AllowNegative == true))
 						rs.Append(c);
+					else if (c == '(' && _AllowNegative == true)
+						rs.Append('-');
 				}
 
-				if (rs.Length == 0)
+				decimal amount;
+				if (rs.Length == 0 || !decimal.TryParse(rs.ToString(), out amount))
 					return 0M;
 				else
-					return Convert.ToDecimal(rs.ToString());
+					return amount;
 			}
 			set
 			{

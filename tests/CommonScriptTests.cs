@@ -106,6 +106,10 @@ namespace LanraZo.Web.Tests
 			Assert.Equal(-1234.50M, box.Money);
 			box.Text = "none";
 			Assert.Equal(0M, box.Money);
+			box.Text = "($5.00)";
+			Assert.Equal(-5M, box.Money);
+			box.Text = "1.2.3-4";
+			Assert.Equal(0M, box.Money);
 		}
 
 		[Fact]
@@ -113,6 +117,7 @@ namespace LanraZo.Web.Tests
 		{
 			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
 			Assert.Equal("1,235", MoneyTextBox.MoneyToString(1234.5M));
+			Assert.Equal("0", MoneyTextBox.MoneyToString(0M));
 			Assert.Equal("1,234.50", MoneyTextBox.MoneyToString(1234.5M, true));
 			Assert.Equal("$1,234.50", MoneyTextBox.MoneyToString(1234.5M, false, true));
 			Assert.Equal("0.00", MoneyTextBox.MoneyToString((object)null, true));

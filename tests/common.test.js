@@ -16,11 +16,12 @@ test("money is read and written as MoneyTextBox does in en-US", () => {
 	const format = (text, cents, symbol, negative) => { const box = { value: text }; script.MoneyTextBoxFormat(box, cents, symbol, negative); return box.value; };
 	assert.strictEqual(format("$1234567.5", true, false, false), "1,234,567.50");
 	assert.strictEqual(format("1234.5", false, false, false), "1,235");
-	assert.strictEqual(format("abc", false, false, false), "");
+	assert.strictEqual(format("abc", false, false, false), "0");
 	assert.strictEqual(format("1234.5", true, true, false), "$1,234.50");
 	assert.strictEqual(format("-12", true, false, false), "12.00");
 	assert.strictEqual(format("-1234", true, false, true), "-1,234.00");
 	assert.strictEqual(format("-5", false, true, true), "($5.00)");
+	assert.strictEqual(format("($5.00)", false, true, true), "($5.00)");
 });
 
 test("phone is formatted on leaving the field, as PhoneTextBox.Phone does", () => {
