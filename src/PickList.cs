@@ -258,7 +258,8 @@ namespace LanraZo.Web {
 				return( v.Split(','));
 			}
 			// Only values found in Items get selected; unknown keys are ignored. Duplicate keys
-			// select the same item once.
+			// select the same item once. Selected items move to the end of Items in the order
+			// given, so the destination list and the result keep that order.
 			set {
 				EnsureChildControls();
 				// Unselect everything
@@ -267,8 +268,11 @@ namespace LanraZo.Web {
 				}
 				foreach ( string key in value ) {
 					ListItem item = Items.FindByValue(key);
-					if ( item != null )
+					if ( item != null ) {
 						item.Selected = true;
+						Items.Remove(item);
+						Items.Add(item);
+					}
 				}
 				// Make the child controls reflect the controls state
 				UpdateChildControlData();
@@ -718,6 +722,9 @@ namespace LanraZo.Web {
 				else
 					if ( _DataSource is DataTable ) { 
 					LoadDataView(((DataTable)_DataSource).DefaultView);
+				}
+				else if ( _DataSource is DataView ) {
+					LoadDataView((DataView)_DataSource);
 				}
 				else {
 					// Plain enumerables give items whose value equals their text; DataTextField

@@ -26,8 +26,8 @@ namespace LanraZo.Web.Tests
 
 			html = browser.Post("Pick$Result", "Banana,apple");
 			Assert.Equal(new[] { "Cherry=Cherry" }, Options(html, "Source"));
-			Assert.Equal(new[] { "apple=apple", "Banana=Banana" }, Options(html, "Dest"));
-			Assert.Contains("<span id=\"Result\">apple,Banana|apple;Banana</span>", html);
+			Assert.Equal(new[] { "Banana=Banana", "apple=apple" }, Options(html, "Dest"));
+			Assert.Contains("<span id=\"Result\">Banana,apple|Banana;apple</span>", html);
 		}
 
 		[Fact]
@@ -36,7 +36,7 @@ namespace LanraZo.Web.Tests
 			Browser browser = new Browser();
 			browser.Get("PickList.aspx");
 			string html = browser.Post("Pick$Result", "Banana,apple", "Pick$Source", "Cherry", "Pick$Dest", "Banana");
-			Assert.Contains("<span id=\"Result\">apple,Banana|apple;Banana</span>", html);
+			Assert.Contains("<span id=\"Result\">Banana,apple|Banana;apple</span>", html);
 		}
 
 		[Fact]
@@ -44,6 +44,7 @@ namespace LanraZo.Web.Tests
 		{
 			string html = new Browser().Get("PickList.aspx", "source=table&filter=Id>1");
 			Assert.Equal(new[] { "2=[Bob]" }, Options(html, "Source"));
+			Assert.Equal(new[] { "2=[Bob]" }, Options(new Browser().Get("PickList.aspx", "source=view&filter=Id>1"), "Source"));
 		}
 
 		[Fact]

@@ -26,7 +26,7 @@
 			Pick.DataTextFormatString = "[{0}]";
 			Pick.DataMember = "people";
 			table.DefaultView.RowFilter = Request.QueryString["filter"];
-			Pick.DataSource = Request.QueryString["source"] == "table" ? (object)table : set;
+			Pick.DataSource = Request.QueryString["source"] == "table" ? (object)table : Request.QueryString["source"] == "view" ? (object)table.DefaultView : set;
 		}
 		Pick.DataBind();
 	}
