@@ -139,13 +139,13 @@ namespace LanraZo.Web
 					// massage expression
 					string sortExpression = CurrentSortExpression;
 					// Bracketed names may hold commas, so the search for the first key's end
-					// starts after the last ']'. Example: "[A,B],C" descending becomes "[A,B]
+					// starts after the first ']'. Example: "[A,B],C" descending becomes "[A,B]
 					// DESC,C", then "A,B DESC,C".
 					int lastBracket = sortExpression.LastIndexOf(']');
 					if(!this.CurrentSortAsc)
 					{
 						// append to one expression
-						if(lastBracket > 1) lastBracket += 1; // +1 to search from the character after ']'
+						if(lastBracket > 1) lastBracket = sortExpression.IndexOf(']') + 1; // +1 to search from the character after the first ']'
 						else lastBracket = 0;
 
 						int pos = sortExpression.IndexOf(',', lastBracket);
@@ -159,7 +159,10 @@ namespace LanraZo.Web
 
 					view.Sort = sortExpression;
 				}
-				catch {}
+				catch(Exception ex)
+				{
+					throw new ArgumentException("Cannot sort on \"" + CurrentSortExpression + "\".", ex);
+				}
 			}
 
 			this.DataSource = view;

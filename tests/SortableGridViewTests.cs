@@ -38,6 +38,16 @@ namespace LanraZo.Web.Tests
 			browser.Get("SortableGrid.aspx");
 			Sort(browser, "[Last Name]");
 			Assert.Equal("Ann,Cy,Bob", FirstColumn(Sort(browser, "[Last Name]")));
+			Sort(browser, "[Last Name],[Name]");
+			Assert.Equal("Ann,Cy,Bob", FirstColumn(Sort(browser, "[Last Name],[Name]")));
+		}
+
+		[Fact]
+		public void UnknownSortColumnIsAnError()
+		{
+			Browser browser = new Browser();
+			browser.Get("SortableGrid.aspx");
+			Assert.Contains("Cannot sort on", Sort(browser, "Nope"));
 		}
 
 		[Fact]
