@@ -18,10 +18,10 @@ namespace LanraZo.Web
             StringWriter sw = new StringWriter();
             HtmlTextWriter hw = new HtmlTextWriter(sw);
 
-            // With no text, nothing visible is written. Otherwise the control renders exactly as
-            // at run time.
+            // With no text, the ID in brackets stands in, so the control can be seen and selected.
+            // Otherwise the control renders exactly as at run time.
             if ((ctrl.Text == null) || (ctrl.Text.Length == 0)) 
-                hw.Write(ctrl.Text);
+                hw.Write("[" + ctrl.ID + "]");
             else
                 ctrl.RenderControl(hw);
 
