@@ -67,6 +67,7 @@ function PhoneTextBoxFormat(box, allowExtension) {
 	box.PhoneTextBoxFormatted = true;
 	box.addEventListener("blur", function() {
 		var s = box.value.toUpperCase().replace(/[^A-Z0-9]/g, "");
+		s = s.substring(0, 10) + s.substring(10).replace(/X/g, "");
 		if(s.length > 10 && s.charAt(0) == "1")
 			s = s.substring(1);
 		if(s.length >= 10)

@@ -311,7 +311,7 @@ namespace LanraZo.Web {
 			script.Append(").flt();\r\n");
 			script.Append("// -->\r\n</script>\r\n");
 
-			this.Page.ClientScript.RegisterStartupScript(this.GetType(), "scrollerActivate", script.ToString());
+			this.Page.ClientScript.RegisterStartupScript(this.GetType(), "scrollerActivate" + this.ID, script.ToString());
 		}
 	}
 }

@@ -389,7 +389,7 @@ namespace LanraZo.Web
 				// Table layout: the title row has corner images, the content sits in the middle
 				// cell, and border colour comes from BorderColor.
 				writer.Write("<TABLE id=\"");
-				writer.Write(this.ID);
+				writer.Write(this.ClientID);
 					writer.Write("\" cellSpacing=\"0\" cellPadding=\"0\" align=\"center\" border=\"0\"");
 				if (!this.Width.IsEmpty)
 				{

@@ -27,6 +27,9 @@ namespace LanraZo.Web
 				string s = this.Text.ToUpper();
 				foreach(char m in s)
 				{
+					// An X after ten characters is the extension marker written below.
+					if(m == 'X' && buff.Length >= 10)
+						continue;
 					if(('A' <= m && m <= 'Z') || ('0' <= m && m <= '9'))
 						buff.Append(m);
 				}

@@ -73,8 +73,12 @@ namespace LanraZo.Web
             #region writeJavascript
             // The rollover handlers are written before the base attributes so they are part of the
             // rendered tag.
-            writer.AddAttribute("onmouseover", "this.src='" + ResolveClientUrl(this.RolloverImageUrl) + "'");
-            writer.AddAttribute("onmouseout", "this.src='" + ResolveClientUrl(this.ImageUrl) + "'");
+            // A disabled button, or one without a rollover image, keeps its image.
+            if (Enabled && this.RolloverImageUrl.Length > 0)
+            {
+                writer.AddAttribute("onmouseover", "this.src='" + ResolveClientUrl(this.RolloverImageUrl) + "'");
+                writer.AddAttribute("onmouseout", "this.src='" + ResolveClientUrl(this.ImageUrl) + "'");
+            }
             #endregion
             #region swapDisabledImage
             // ImageUrl is swapped to the disabled image only while the base writes src. It is then

@@ -325,12 +325,23 @@ namespace LanraZo.Web
 		public static IEnumerable<SessionUserInfo> GetDisplayList()
 		{
             HttpApplicationState application = HttpContext.Current.Application;
-			// The live dictionary values are returned without taking the application lock.
+			// A copy of the dictionary values is taken under the application lock, so sessions that
+			// start or end meanwhile do not disturb the caller's enumeration.
 			SessionUserInfoList info = (SessionUserInfoList)application[AK_SessionList];
 			// Returns null, not an empty sequence, when tracking was never set up; callers must
 			// check for it.
 			if (info != null)
-				return info.Values;
+			{
+				application.Lock();
+				try
+				{
+					return new List<SessionUserInfo>(info.Values);
+				}
+				finally
+				{
+					application.UnLock();
+				}
+			}
             return null;
 		}
     }
