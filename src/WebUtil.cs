@@ -174,7 +174,6 @@ namespace LanraZo.Web
             HttpContext httpContext = HttpContext.Current;
             HttpRequest request = httpContext.Request;
             HttpSessionState session = httpContext.Session;
-            Exception ex = httpContext.Server.GetLastError();
 
             buffer.AppendFormat( "UNHANDLED Exception:\r\n{0}\r\n", exceptionMessage );
             if( !string.IsNullOrEmpty( userName ) )
@@ -223,7 +222,6 @@ namespace LanraZo.Web
             {
                 HttpContext httpContext = HttpContext.Current;
                 HttpRequest request = httpContext.Request;
-                HttpSessionState session = httpContext.Session;
                 string exceptionMessage = GetExceptionMessage( exception );
                 if( exceptionMessage.IndexOf( "Invalid_Viewstate_Client_Disconnected" ) > 0 )
                     return string.Empty;
@@ -267,9 +265,8 @@ namespace LanraZo.Web
         {
             if( timoutMinutes == 0 ) 
             {
-                System.Web.Configuration.AuthenticationSection authenticationSection = (System.Web.Configuration.AuthenticationSection)WebConfigurationManager.GetSection("system.web/authentication");
-                TimeSpan validInterval = authenticationSection.Forms.Timeout;
-                timoutMinutes = validInterval.TotalMinutes;
+                AuthenticationSection authenticationSection = (AuthenticationSection)WebConfigurationManager.GetSection("system.web/authentication");
+                timoutMinutes = authenticationSection.Forms.Timeout.TotalMinutes;
             }
 
             HttpContext httpContext = HttpContext.Current;
@@ -311,16 +308,14 @@ namespace LanraZo.Web
             FormsAuthenticationTicket newTicket = ticket;
             if (FormsAuthentication.SlidingExpiration)
                 newTicket = FormsAuthentication.RenewTicketIfOld(ticket);
-            string data = newTicket.UserData;
 			// Get the roles for the user
-            string[] roles = data.Split(',');
+            string[] roles = newTicket.UserData.Split(',');
             httpContext.User = new GenericPrincipal(new FormsIdentity(newTicket), roles);
-            if ((object)newTicket != (object)ticket) 
+            if (newTicket != ticket) 
             {
-                string str = FormsAuthentication.Encrypt(newTicket);
                 if (newTicket.IsPersistent)
                     authCookie.Expires = newTicket.Expiration;
-                authCookie.Value = str;
+                authCookie.Value = FormsAuthentication.Encrypt(newTicket);
                 authCookie.HttpOnly = true;
                 authCookie.Secure = FormsAuthentication.RequireSSL;
                 if (FormsAuthentication.CookieDomain != null)
