@@ -148,7 +148,7 @@ namespace LanraZo.Web
 		}
 		public SessionUserInfo()
 		{
-			_Requests = new List<SessionRequestInfo>();;
+			_Requests = new List<SessionRequestInfo>();
 			_LastRequestDt = DateTime.Now;
 		}
 	}
@@ -170,8 +170,8 @@ namespace LanraZo.Web
 		{
 			HttpApplicationState application = HttpContext.Current.Application;
 
-			SessionUserInfoList info = (SessionUserInfoList)application[AK_SessionList];
-			if (info == null)
+			SessionUserInfoList sessions = (SessionUserInfoList)application[AK_SessionList];
+			if (sessions == null)
 				CreateAppSessionTracking(application);
 		}
 		/// <summary>
@@ -180,11 +180,11 @@ namespace LanraZo.Web
 		/// </summary>
 		private static SessionUserInfoList CreateAppSessionTracking(HttpApplicationState application)
 		{
-			SessionUserInfoList info = new SessionUserInfoList();
+			SessionUserInfoList sessions = new SessionUserInfoList();
 			application.Lock();
 			try
 			{
-				application[AK_SessionList] = info;
+				application[AK_SessionList] = sessions;
 				application[AK_StartTime] = DateTime.Now;
 				application[AK_SessionsTotal] = 0;
 			}
@@ -192,7 +192,7 @@ namespace LanraZo.Web
 			{
 				application.UnLock();
 			}
-			return info;
+			return sessions;
 		}
 		//Session START... called by Session_Start() in Global.asax
 		public static void Session_Start()
@@ -257,11 +257,11 @@ namespace LanraZo.Web
 		{
 			// Lock and remove run on the list read here; Remove on an ID that is absent leaves the
 			// dictionary unchanged, but the counter is still decremented.
-			SessionUserInfoList info = (SessionUserInfoList)application[AK_SessionList];
+			SessionUserInfoList sessions = (SessionUserInfoList)application[AK_SessionList];
 			application.Lock();
 			try
 			{
-				info.Remove(session.SessionID);
+				sessions.Remove(session.SessionID);
 				application[AK_SessionsTotal] = (int)application[AK_SessionsTotal] - 1;
 			}
 			finally
@@ -327,15 +327,15 @@ namespace LanraZo.Web
             HttpApplicationState application = HttpContext.Current.Application;
 			// A copy of the dictionary values is taken under the application lock, so sessions that
 			// start or end meanwhile do not disturb the caller's enumeration.
-			SessionUserInfoList info = (SessionUserInfoList)application[AK_SessionList];
+			SessionUserInfoList sessions = (SessionUserInfoList)application[AK_SessionList];
 			// Returns null, not an empty sequence, when tracking was never set up; callers must
 			// check for it.
-			if (info != null)
+			if (sessions != null)
 			{
 				application.Lock();
 				try
 				{
-					return new List<SessionUserInfo>(info.Values);
+					return new List<SessionUserInfo>(sessions.Values);
 				}
 				finally
 				{
