@@ -370,16 +370,16 @@ namespace LanraZo.Web {
 			if ( savedState != null ) {
 				Pair pair = (Pair)savedState;
 				string[] itemsAsArray = ((String)pair.Second).Split('\t');
-				foreach ( string entity in itemsAsArray ) {
-					string[] tmpList = entity.Split('|');
+				foreach ( string record in itemsAsArray ) {
+					string[] fields = record.Split('|');
 					// An empty saved string splits to one empty record, which is skipped here, so
 					// an empty Items round-trips as empty.
-					if ( tmpList.Length < 3 )
+					if ( fields.Length < 3 )
 						continue;
 					ListItem item = new ListItem();
-					item.Text = tmpList[0];
-					item.Value = tmpList[1];
-					item.Selected = ( tmpList[2] == "T" );
+					item.Text = fields[0];
+					item.Value = fields[1];
+					item.Selected = ( fields[2] == "T" );
 					Items.Add(item);
 				}
 				base.LoadViewState(pair.First);
@@ -730,7 +730,6 @@ namespace LanraZo.Web {
 					// Plain enumerables give items whose value equals their text; DataTextField
 					// and DataValueField are ignored.
 					if ( _DataSource is IEnumerable ) {
-						ListItemCollection items = Items;
 						foreach( Object o in (IEnumerable)_DataSource ) {
 							string text;
 							if ( _DataTextFormatString != string.Empty )
@@ -738,7 +737,7 @@ namespace LanraZo.Web {
 							else
 								text = o.ToString();
 							ListItem item = new ListItem(text);
-							items.Add(item);
+							Items.Add(item);
 						}
 					}
 					else
@@ -753,9 +752,7 @@ namespace LanraZo.Web {
 		#region IComparer
 		public class ListItemComparer : IComparer {
 			public int Compare(Object x, Object y) {
-				string xx = ((ListItem)x).Text;
-				string yy = ((ListItem)y).Text;
-				return xx.CompareTo(yy);
+				return ((ListItem)x).Text.CompareTo(((ListItem)y).Text);
 			}
 		}
 		#endregion
