@@ -77,7 +77,7 @@ namespace LanraZo.Web {
 			// One function per instance, named after ClientID so instances do not overwrite each
 			// other. With AutoResizeWidth on, AutoResizeHeight off, WidthPadding 10 and
 			// HeightPadding 20 the body is AutoResize('<ClientID>',true,false,10,20).
-			string s = "function Resize" + ClientID + "() {\r\n" + "AutoResize('" + ClientID + "'," +
+			string resizeScript = "function Resize" + ClientID + "() {\r\n" + "AutoResize('" + ClientID + "'," +
 				// AutoResizeWidth
 				(AutoResizeWidth ? "true" : "false") + "," + 
 				// AutoResizeHeight
@@ -88,18 +88,18 @@ namespace LanraZo.Web {
 				HeightPadding + 
 				"); }\r\n";
 
-			this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "Resize" + this.ClientID, s, true);
+			this.Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "Resize" + this.ClientID, resizeScript, true);
 
-			StringBuilder s2 = new StringBuilder();
-			s2.Append("<script type=\"text/javascript\">\r\n");
+			StringBuilder loadScript = new StringBuilder();
+			loadScript.Append("<script type=\"text/javascript\">\r\n");
 			// Sizes the panel once at startup, then again on every window resize. Startup scripts
 			// are written after the form's content, so the element already exists when this runs.
-			s2.Append("Resize"); s2.Append(this.ClientID); s2.Append("();\r\n");
+			loadScript.Append("Resize"); loadScript.Append(this.ClientID); loadScript.Append("();\r\n");
 			// Reposition when window is resized; attachEvent serves browsers without addEventListener.
-			s2.Append("if(window.addEventListener) window.addEventListener('resize',Resize"); s2.Append(this.ClientID); s2.Append(");\r\n");
-			s2.Append("else window.attachEvent('onresize',Resize"); s2.Append(this.ClientID); s2.Append(")"); s2.Append(";\r\n</script>");
+			loadScript.Append("if(window.addEventListener) window.addEventListener('resize',Resize"); loadScript.Append(this.ClientID); loadScript.Append(");\r\n");
+			loadScript.Append("else window.attachEvent('onresize',Resize"); loadScript.Append(this.ClientID); loadScript.Append(")"); loadScript.Append(";\r\n</script>");
 
-			Page.ClientScript.RegisterStartupScript(this.GetType(), "Load" + this.ClientID, s2.ToString());
+			Page.ClientScript.RegisterStartupScript(this.GetType(), "Load" + this.ClientID, loadScript.ToString());
 
 			base.OnPreRender(e);
 		}
