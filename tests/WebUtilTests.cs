@@ -127,7 +127,7 @@ namespace LanraZo.Web.Tests
 			Assert.Equal("True|ann|True|False|45", Job(browser, "whoami"));
 			Assert.Equal("session timeout 5", Job(browser, "login&q=5"));
 			Assert.Equal("True|ann|True|False|5", Job(browser, "whoami"));
-			browser.Cookies[".MONOAUTH"] = "A" + browser.Cookies[".MONOAUTH"].Substring(1);
+			browser.Cookies[".MONOAUTH"] = (browser.Cookies[".MONOAUTH"][0] == 'A' ? "B" : "A") + browser.Cookies[".MONOAUTH"].Substring(1);
 			Assert.StartsWith("False|", Job(browser, "whoami"));
 		}
 
